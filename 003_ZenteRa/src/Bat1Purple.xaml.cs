@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Diagnostics;
+using ZenteRa.Helper;
+using TosUILibrary.Helper;
+
+namespace ZenteRa
+{
+    /// <summary>
+    /// Bat1Purple.xaml 的交互逻辑
+    /// </summary>
+    public partial class Bat1Purple : UserControl
+    {
+        public Bat1Purple()
+        {
+            this.InitializeComponent();
+
+            // 在此点之下插入创建对象所需的代码。
+        }
+        /// <summary>
+        /// Power Options opens without checking IsEnable. The click is recorded even when
+        /// powercfg.cpl is not found.
+        /// </summary>
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            String OnClickpath = Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\powercfg.cpl";
+            if (File.Exists(OnClickpath))
+            {
+                Process.Start(OnClickpath);
+            }
+            AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Battery_Health_ICON", "Click", "", 0);
+        }
+
+        /// <summary>
+        /// The hand cursor is applied to the main window. OnMouseLeave restores Arrow and destroys
+        /// the tooltip created here.
+        /// </summary>
+        protected override void OnMouseEnter(MouseEventArgs e)
+        {
+            base.OnMouseEnter(e);
+            MainWindow.instance.Cursor = Cursors.Hand;
+            Disk3DSensorHelper.CreateToolTipForRect(MainWindow.hwnd, Application.Current.FindResource("IDS_GUIDE_POWERSAVER_VISTA").ToString());
+        }
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            base.OnMouseLeave(e);
+            MainWindow.instance.Cursor = Cursors.Arrow;
+            Disk3DSensorHelper.DestroyToolTip();
+        }
+    }
+}
