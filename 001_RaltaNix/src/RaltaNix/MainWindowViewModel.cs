@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
 using System.Security.AccessControl;
-using GardavanUILibrary.Base;
+using TosUILibrary.Base;
 using System.IO;
 using System.Diagnostics;
 

@@ -1,0 +1,34 @@
+using System;
+using System.Windows.Input;
+
+namespace TosUILibrary.Base
+{
+    /// <summary>
+    /// A command that runs an Action; it can always execute, the views enable their buttons by binding.
+    /// </summary>
+    public class DelegateCommand : ICommand
+    {
+        private readonly Action execute;
+
+        public DelegateCommand(Action execute)
+        {
+            this.execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            execute();
+        }
+    }
+}
