@@ -7,6 +7,7 @@ using System.Threading;
 using System.Diagnostics;
 using SyraTro.Base;
 using SyraTro.View;
+using TosUILibrary.Helper;
 using System.Windows.Markup;
 using System.Windows.Forms;
 
