@@ -6,6 +6,7 @@ using System.Windows.Input;
 using TosUILibrary;
 using TosUILibrary.Base;
 using TosUILibrary.Helper;
+using ZenteRa.Helper;
 
 namespace ZenteRa
 {

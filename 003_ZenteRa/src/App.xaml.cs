@@ -397,8 +397,16 @@ namespace ZenteRa
                 dt.Start();
             }
 
+            // Without consent the agreement window stands in for the main window, which it shows later.
             MainWindow mainWindow = new MainWindow();
-            mainWindow.Show();
+            if (DeviceInfoViewModel.IsEnable)
+            {
+                mainWindow.Show();
+            }
+            else
+            {
+                new AgreementWindow().Show();
+            }
 
             RevMsgWindow revMsgWindow = new RevMsgWindow();
             revMsgWindow.Show();

@@ -38,7 +38,7 @@ namespace ZenteRa
                     System.Diagnostics.Process.Start(path1);
                 }
             }
-            AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "AC_ICON", "Click");
+            AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "AC_ICON", "Click", "", 0);
         }
 
         /// <summary>
