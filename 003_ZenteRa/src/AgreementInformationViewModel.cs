@@ -219,7 +219,8 @@ namespace ZenteRa
             if (this.IsDecLineChecked)
             {
                 Win32Type.SendMessage(new IntPtr(num), MSG_ACTIVE_DECLINE, IntPtr.Zero, IntPtr.Zero);
-                AgreementWindow.instance.Close();
+                // Hidden, not closed: closing the agreement window ends the process before the main window shows.
+                AgreementWindow.instance.Hide();
                 MainWindow.instance.Show();
             }
             if (this.IsLaterChecked)
@@ -227,7 +228,7 @@ namespace ZenteRa
                 // The selected day count goes in wParam, for example Result "7" sends 7. A
                 // non-numeric string would make Convert.ToInt32 throw.
                 Win32Type.SendMessage(new IntPtr(num), MSG_ACTIVE_REMIND, new IntPtr(Convert.ToInt32(this.Result)), IntPtr.Zero);
-                AgreementWindow.instance.Close();
+                AgreementWindow.instance.Hide();
                 MainWindow.instance.Show();
             }
         }
