@@ -430,7 +430,7 @@ namespace ZenteRa
 
         /// <summary>
         /// The first loop runs once, because it sets initFlag itself. The second loop then calls
-        /// GetComInfo back to back with no pause. The thread is a background thread, so process
+        /// GetComInfo over and over; it waits between readings. The thread is a background thread, so process
         /// exit stops it.
         /// </summary>
         private void GetData()
