@@ -68,9 +68,29 @@ namespace TosUILibrary
             return 1 - zoomRate;
         }
 
+        /// <summary>
+        /// Sizes and centres the window when it opens, and again on a display or settings (DPI) change. The hook
+        /// is added before a derived window adds its own, so a message that the derived hook marks handled
+        /// doesn't reach it.
+        /// </summary>
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
+            InitWindowsPosition();
+            HwndSource.FromHwnd(Hwnd).AddHook(WndProc);
+        }
+
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            if (msg == Win32Type.WM_DISPLAYCHANGE || msg == 0x001A) // WM_SETTINGCHANGE
+            {
+                InitWindowsPosition();
+            }
+            return IntPtr.Zero;
+        }
+
+        private void InitWindowsPosition()
+        {
             double zoomRate = GetZoomRate();
             System.Drawing.Rectangle workArea = GetWorkArea();
             Width = MaxWidth * zoomRate;
