@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Security.AccessControl;
+using System.Security.Principal;
 using Microsoft.Win32;
 
 namespace GARNORADataLib
@@ -42,8 +44,24 @@ namespace GARNORADataLib
         }
 
         /// <summary>
+        /// Called by RegAsm, run as administrator: creates the settings key and lets the built-in Users group
+        /// write in it, so SendPipeMsg stores a setting for a standard user as the service does.
+        /// </summary>
+        [ComRegisterFunction]
+        private static void Register(Type type)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(REGKEY_TPHM_PATH))
+            {
+                RegistrySecurity security = key.GetAccessControl();
+                security.AddAccessRule(new RegistryAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
+                    RegistryRights.WriteKey, AccessControlType.Allow));
+                key.SetAccessControl(security);
+            }
+        }
+
+        /// <summary>
         /// Stores value as the setting that the pipe names (\\.\pipe\REG_BatMsg_Pipe: BatMsg). result is 0 when
-        /// stored, else the error's HRESULT (writing HKLM needs an administrator).
+        /// stored, else the error's HRESULT. A standard user may write there once the registration has opened the key.
         /// </summary>
         public void SendPipeMsg(string pipeName, int value, out int result)
         {
