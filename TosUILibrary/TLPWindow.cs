@@ -47,7 +47,9 @@ namespace TosUILibrary
         public static double GetZoomRate()
         {
             Win32Type.SetProcessDPIAware();
-            Win32Type.dDpi = Win32Type.GetDeviceCaps(Win32Type.GetDC(IntPtr.Zero), (int)Win32Type.DeviceCap.LOGPIXELSX) / 96.0;
+            IntPtr hdc = Win32Type.GetDC(IntPtr.Zero);
+            Win32Type.dDpi = Win32Type.GetDeviceCaps(hdc, (int)Win32Type.DeviceCap.LOGPIXELSX) / 96.0;
+            Win32Type.ReleaseDC(IntPtr.Zero, hdc);
             if (current == null)
             {
                 return 1.0;

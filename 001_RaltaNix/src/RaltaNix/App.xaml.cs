@@ -178,6 +178,7 @@ namespace RaltaNix
                 if (rkey != null)
                 {
                     object keyValue = rkey.GetValue(OSKey);
+                    rkey.Close();
                     // CurrentVersion is "6.1" on Windows 7. If the key cannot be opened or read,
                     // Environment.OSVersion 6.1 is used instead.
                     if (keyValue != null && keyValue.ToString() == "6.1")
@@ -262,14 +263,20 @@ namespace RaltaNix
             string langPath = AppDomain.CurrentDomain.BaseDirectory + @"LangString\" + langName + ".xaml";
             if (System.IO.File.Exists(langPath) == true)
             {
-                rd = System.Windows.Markup.XamlReader.Load(new FileStream(langPath, FileMode.Open, FileAccess.Read)) as ResourceDictionary;
+                using (FileStream fs = new FileStream(langPath, FileMode.Open, FileAccess.Read))
+                {
+                    rd = System.Windows.Markup.XamlReader.Load(fs) as ResourceDictionary;
+                }
                 if (rd != null)
                 {
                     // For zh-TW, the zh-HK dictionary replaces the one just loaded, so zh-TW.xaml
                     // must exist for this branch to be reached.
                     if(langName == "zh-TW")
                     {
-                        rd = System.Windows.Markup.XamlReader.Load(new FileStream(AppDomain.CurrentDomain.BaseDirectory + @"LangString\" + @"zh-HK.xaml", FileMode.Open, FileAccess.Read)) as ResourceDictionary;    
+                        using (FileStream fs = new FileStream(AppDomain.CurrentDomain.BaseDirectory + @"LangString\" + @"zh-HK.xaml", FileMode.Open, FileAccess.Read))
+                        {
+                            rd = System.Windows.Markup.XamlReader.Load(fs) as ResourceDictionary;
+                        }
                     }
 
                     Application.Current.Resources.MergedDictionaries.Add(rd);

@@ -97,6 +97,7 @@ namespace RaltaNix
             Win32Type.SetProcessDPIAware();
             IntPtr dc = Win32Type.GetDC(IntPtr.Zero);
             dDPI = Win32Type.GetDeviceCaps(dc, 88 /*LOGPIXELSX*/);
+            Win32Type.ReleaseDC(IntPtr.Zero, dc);
 
             // 96 DPI is the 100% baseline, so 144 DPI gives 1.5. The ratio converts device pixels
             // to WPF units.

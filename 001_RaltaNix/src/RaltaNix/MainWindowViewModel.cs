@@ -250,6 +250,7 @@ namespace RaltaNix
             if (key != null)
             {
                 object o2 = key.GetValue(ActiveDateKey);
+                key.Close();
                 if (o2 != null)
                 {
                     // An empty ActiveDate shows no date. Any other value is appended as is, for
@@ -280,6 +281,7 @@ namespace RaltaNix
             if (key != null)
             {
                 object o = key.GetValue(ActiveKey);
+                key.Close();
                 string active = string.Empty;
                 if (o != null)
                 {
@@ -331,8 +333,8 @@ namespace RaltaNix
         /// <summary>
         /// Picks the disclaimer. On Win7 with a listed region code: if the webcam data transfer
         /// flag is "1", the OOBE flag "1" gives the OOBE text and anything else gives
-        /// NO_TSS_RELATION. If the transfer value or its key is missing, the OOBE flag "1" gives
-        /// the OOBE text and anything else gives WITH_TSS_RELATION. Everywhere else, a transfer
+        /// NO_TSS_RELATION. If the transfer value is missing or not "1", or its key is missing, the
+        /// OOBE flag "1" gives the OOBE text and anything else gives WITH_TSS_RELATION. Everywhere else, a transfer
         /// flag of "1" gives NO_TSS_RELATION and anything else gives WITH_TSS_RELATION.
         /// </summary>
         private void ReadString()
@@ -346,7 +348,8 @@ namespace RaltaNix
                     if (key1 != null)
                     {
                         object o2 = key1.GetValue(PCHMActivateDataTransferKey);
-                        if (o2 != null)
+                        key1.Close();
+                        if (o2 != null && o2.ToString() == "1")
                         {
                             if (o2.ToString() == "1")
                             {
@@ -354,6 +357,7 @@ namespace RaltaNix
                                 if (key2 != null)
                                 {
                                     object o1 = key2.GetValue(OOBEKey);
+                                    key2.Close();
                                     if (o1 != null)
                                     {
                                         if (o1.ToString() == "1")
@@ -382,6 +386,7 @@ namespace RaltaNix
                             if (key4 != null)
                             {
                                 object o1 = key4.GetValue(OOBEKey);
+                                key4.Close();
                                 if (o1 != null)
                                 {
                                     if (o1.ToString() == "1")
@@ -411,6 +416,7 @@ namespace RaltaNix
                         if (key5 != null)
                         {
                             object o = key5.GetValue(OOBEKey);
+                            key5.Close();
                             if (o != null)
                             {
                                 if (o.ToString() == "1")
@@ -442,6 +448,7 @@ namespace RaltaNix
                     if (key != null)
                     {
                         object o1 = key.GetValue(PCHMActivateDataTransferKey);
+                        key.Close();
                         if (o1 != null)
                         {
                             if (o1.ToString() == "1")
@@ -471,6 +478,7 @@ namespace RaltaNix
                 if (key1 != null)
                 {
                     object o1 = key1.GetValue(PCHMActivateDataTransferKey);
+                    key1.Close();
                     if (o1 != null)
                     {
                         if (o1.ToString() == "1")
@@ -508,6 +516,7 @@ namespace RaltaNix
             if (key != null)
             {
                 object o = key.GetValue(TAISKey);
+                key.Close();
                 if (o != null)
                 {
                     // The value is compared as text, so a DWORD 85 and a string "85" both match,
