@@ -114,6 +114,7 @@ namespace ZenteRa
             Win32Type.SetProcessDPIAware();
             IntPtr hDC = Win32Type.GetDC(IntPtr.Zero);
             dDPI = Win32Type.GetDeviceCaps(hDC, 88); // LOGPIXELSX 
+            Win32Type.ReleaseDC(IntPtr.Zero, hDC);
             dDPI = dDPI / 96;
         }
 

@@ -192,6 +192,7 @@ namespace ZenteRa
             if (registryKey != null)
             {
                 Object obj = registryKey.GetValue(PCHMActivateDataTransferKey);
+                registryKey.Close();
 
                 if (obj != null)
                 {
@@ -299,7 +300,7 @@ namespace ZenteRa
                         LogHelper.WriteWithMethod("registryKey == 1");
                         ReadTSS();
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception ex)
                 {
@@ -335,7 +336,7 @@ namespace ZenteRa
                     {
                         ReadTSS();
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception)
                 {
@@ -370,7 +371,7 @@ namespace ZenteRa
                     {
                         MsgNum = 2;
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception)
                 {
@@ -395,7 +396,7 @@ namespace ZenteRa
                     {
                         MsgNum = 2;
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception)
                 {
@@ -423,6 +424,7 @@ namespace ZenteRa
                 if (registryKey != null)
                 {
                     Object obj = registryKey.GetValue(VersionKey);
+                    registryKey.Close();
 
                     if (obj != null)
                     {
@@ -496,7 +498,7 @@ namespace ZenteRa
                         LogHelper.WriteWithMethod("registryKey == null");
                         ReadAcceptDate();
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception ex)
                 {
@@ -539,7 +541,7 @@ namespace ZenteRa
                     {
                         ReadAcceptDate();
                     }
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
                 catch (Exception)
                 {
@@ -586,7 +588,7 @@ namespace ZenteRa
                 else
                 {
                     this.ACCEPTDATE = (string)Application.Current.FindResource("IDS_ACCEPTDATE");
-                    registryKey.Close();
+                    registryKey?.Close();
                 }
             }
             catch

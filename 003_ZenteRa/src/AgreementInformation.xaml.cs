@@ -31,7 +31,9 @@ namespace ZenteRa
         {
             this.DataContext = new AgreementInformationViewModel();
 
+            this.rb3.LostKeyboardFocus -= new System.Windows.Input.KeyboardFocusChangedEventHandler(rb3_LostKeyboardFocus);
             this.rb3.LostKeyboardFocus += new System.Windows.Input.KeyboardFocusChangedEventHandler(rb3_LostKeyboardFocus);
+            this.okbtn.LostKeyboardFocus -= new System.Windows.Input.KeyboardFocusChangedEventHandler(okbtn_LostKeyboardFocus);
             this.okbtn.LostKeyboardFocus += new System.Windows.Input.KeyboardFocusChangedEventHandler(okbtn_LostKeyboardFocus);
         }
 

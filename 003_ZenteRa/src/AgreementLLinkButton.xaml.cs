@@ -37,12 +37,14 @@ namespace ZenteRa
                 {
                     Layout1.Visibility = Visibility.Visible;
                     hidebtn1.Focus();
+                    pcbtn1.LostKeyboardFocus -= new KeyboardFocusChangedEventHandler(pcbtn1_LostKeyboardFocus);
                     pcbtn1.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(pcbtn1_LostKeyboardFocus);
                 }
                 else
                 {
                     Layout2.Visibility = Visibility.Visible; 
                     hidebtn2.Focus();
+                    pcbtn2.LostKeyboardFocus -= new KeyboardFocusChangedEventHandler(pcbtn2_LostKeyboardFocus);
                     pcbtn2.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(pcbtn2_LostKeyboardFocus);
                 }
             }

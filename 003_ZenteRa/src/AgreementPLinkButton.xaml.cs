@@ -40,12 +40,14 @@ namespace ZenteRa
                     this.hidebtn1.Focus(); // Agreement timing focus transfer
                     // This needs AgreementInformation.instance to be set before the pc button can
                     // lose focus, or the handler dereferences null.
+                    this.pcbtn1.LostKeyboardFocus -= new KeyboardFocusChangedEventHandler(pcbtn1_LostKeyboardFocus);
                     this.pcbtn1.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(pcbtn1_LostKeyboardFocus);
                 }
                 else
                 {
                     this.Layout2.Visibility = Visibility.Visible;
                     this.hidebtn2.Focus(); // Agreement timing focus transfer
+                    this.pcbtn2.LostKeyboardFocus -= new KeyboardFocusChangedEventHandler(pcbtn2_LostKeyboardFocus);
                     this.pcbtn2.LostKeyboardFocus += new KeyboardFocusChangedEventHandler(pcbtn2_LostKeyboardFocus);
                 }
             }

@@ -239,6 +239,7 @@ namespace ZenteRa
                 if (key != null)
                 {
                     object obj = key.GetValue(OSKey);
+                    key.Close();
 
                     if (obj.ToString() == "6.1")
                     {
@@ -292,6 +293,7 @@ namespace ZenteRa
                 RegistryKey key = Registry.LocalMachine.OpenSubKey(AIORegPath, RegistryKeyPermissionCheck.Default, RegistryRights.ExecuteKey);
                 if (key != null)
                 {
+                    key.Close();
                     IsAIO = false;
                 }
                 else
@@ -360,12 +362,18 @@ namespace ZenteRa
             string allFilepath = AppDomain.CurrentDomain.BaseDirectory + "LangString\\" + langName + ".xaml";
             if (File.Exists(allFilepath))
             {
-                resourceDictionary = System.Windows.Markup.XamlReader.Load(new FileStream(allFilepath, FileMode.Open, FileAccess.Read)) as ResourceDictionary;
+                using (FileStream fileStream = new FileStream(allFilepath, FileMode.Open, FileAccess.Read))
+                {
+                    resourceDictionary = System.Windows.Markup.XamlReader.Load(fileStream) as ResourceDictionary;
+                }
                 if (resourceDictionary != null)
                 {
                     if (langName == "zh-TW")
                     {
-                        resourceDictionary = System.Windows.Markup.XamlReader.Load(new FileStream(AppDomain.CurrentDomain.BaseDirectory + "LangString\\" + "zh-HK.xaml", FileMode.Open, FileAccess.Read)) as ResourceDictionary;
+                        using (FileStream fileStream = new FileStream(AppDomain.CurrentDomain.BaseDirectory + "LangString\\" + "zh-HK.xaml", FileMode.Open, FileAccess.Read))
+                        {
+                            resourceDictionary = System.Windows.Markup.XamlReader.Load(fileStream) as ResourceDictionary;
+                        }
                     }
 
                     this.Resources.MergedDictionaries.Add(resourceDictionary);

@@ -123,6 +123,7 @@ namespace ZenteRa
             IntPtr hDC = Win32Type.GetDC(IntPtr.Zero);
 
             dDPI = (double)Win32Type.GetDeviceCaps(hDC, (int)Win32Type.DeviceCap.LOGPIXELSX);
+            Win32Type.ReleaseDC(IntPtr.Zero, hDC);
 
             dDPI = (double)dDPI / (96.0);
         }

@@ -120,6 +120,7 @@ namespace ZenteRa
                 if (regKey_TPHM != null)
                 {
                     object rValue = regKey_TPHM.GetValue(BatMsg_KEY);
+                    regKey_TPHM.Close();
 
                     if (rValue.ToString() == "1")
                     {
@@ -134,8 +135,6 @@ namespace ZenteRa
                 {
                     BatteryIsCheck = true;
                 }
-
-                regKey_TPHM.Close();
             }
             catch (Exception ex)
             {

@@ -40,7 +40,7 @@ namespace ZenteRa
             instance = this;
 
             //创建D3D控制宿主区域。
-            disk3DHost = new Disk3DHost(grid.Width, grid.Height);
+            disk3DHost = new Disk3DHost(grid.Height, grid.Width);
             // The host replaces the XAML content; grid is still read for its Width and Height here
             // and in Loaded.
             this.Content = disk3DHost;

@@ -71,6 +71,7 @@ namespace ZenteRa
                 if (subKey != null)
                 {
                     object val = subKey.GetValue(BatMsg_KEY);
+                    subKey.Close();
                     if (val.ToString() == "1")
                     {
                         CBIsCheck = true;
@@ -84,7 +85,6 @@ namespace ZenteRa
                 {
                     CBIsCheck = false;
                 }
-                subKey.Close();
             }
             catch (Exception e)
             {

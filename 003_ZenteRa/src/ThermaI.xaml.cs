@@ -116,6 +116,7 @@ namespace ZenteRa
             Win32Type.SetProcessDPIAware();
             IntPtr hdc = Win32Type.GetDC(IntPtr.Zero);
             dDPI = Win32Type.GetDeviceCaps(hdc, 88);
+            Win32Type.ReleaseDC(IntPtr.Zero, hdc);
             dDPI = dDPI / 96;
         }
 

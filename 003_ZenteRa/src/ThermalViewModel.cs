@@ -96,6 +96,7 @@ namespace ZenteRa {
 				RegistryKey rkLocalMachineKey = Registry.LocalMachine.OpenSubKey(REGKEY_TPHM_PATH,RegistryKeyPermissionCheck.Default ,RegistryRights.ExecuteKey);
 				if (rkLocalMachineKey != null) {
 					Object pathValue = rkLocalMachineKey.GetValue(CoolingMsg_KEY);
+					rkLocalMachineKey.Close();
 					// Only the exact string "1" counts as checked; any other stored value leaves
 					// it unchecked.
 					if (pathValue.ToString() == "1") {
@@ -106,7 +107,6 @@ namespace ZenteRa {
 				} else {
 					ThermalIsCheck = false;
 				}
-				rkLocalMachineKey.Close();
 			} catch (Exception ex) {
 				LogHelper.WriteException(ex);
 				ThermalIsCheck = false;
