@@ -168,7 +168,7 @@ namespace SyraTro
                             return p;
                         }
                     }
-                    catch(AccessViolationException ex)
+                    catch(Exception ex)
                     {
                         LogHelper.WriteException(ex);
                         continue;
@@ -266,7 +266,10 @@ namespace SyraTro
                     currentLanguage = str.ToString();
                     if (File.Exists(langPath))
                     {
-                        resourceDictionary = XamlReader.Load(new FileStream(langPath, FileMode.Open, FileAccess.Read)) as ResourceDictionary;
+                        using (FileStream fileStream = new FileStream(langPath, FileMode.Open, FileAccess.Read))
+                        {
+                            resourceDictionary = XamlReader.Load(fileStream) as ResourceDictionary;
+                        }
                         LogHelper.Write(string.Format("Current Language:{0}", currentLanguage));
                     }
 
