@@ -171,16 +171,16 @@ namespace RaltaNix
             // 平滑适应缩放
             if (isZoomView(gLastWorkArea, Win32Type.dDpi, ref dZoomRate))
             {
-                Double percent = MaxW * (1 - dZoomRate);
-                Double percent2 = MaxH * (1 - dZoomRate);
+                Double zoomWidth = MaxW * (1 - dZoomRate);
+                Double zoomHeight = MaxH * (1 - dZoomRate);
 
-                Width = percent;
-                Height = percent2;
+                Width = zoomWidth;
+                Height = zoomHeight;
 
                 // The viewbox gets the window's size so its content scales down instead of being
                 // clipped.
-                viewbox.Width = percent;
-                viewbox.Height = percent2;
+                viewbox.Width = zoomWidth;
+                viewbox.Height = zoomHeight;
 
                 // The work area is in device pixels, so it is divided by the DPI ratio before
                 // centering in WPF units.

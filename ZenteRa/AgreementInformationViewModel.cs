@@ -196,8 +196,8 @@ namespace ZenteRa
         {
             // FindWindow returns 0 when no window matches. No choice can be delivered then, so the
             // method throws before acting on any option.
-            int num = Win32Type.FindWindow(GARNORAClassName, GARNORAWindowName);
-            if (num == 0)
+            int garnoraHandle = Win32Type.FindWindow(GARNORAClassName, GARNORAWindowName);
+            if (garnoraHandle == 0)
             {
                 throw new Exception("Cold not find the window");
             }
@@ -205,20 +205,20 @@ namespace ZenteRa
             // ever set flags to true. Each flag that is set sends its own message.
             if (this.IsAcceptChecked)
             {
-                Win32Type.SendMessage(new IntPtr(num), MSG_ACTIVE_ACCEPT, IntPtr.Zero, IntPtr.Zero);
+                Win32Type.SendMessage(new IntPtr(garnoraHandle), MSG_ACTIVE_ACCEPT, IntPtr.Zero, IntPtr.Zero);
                 AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Active", "OK", "Click", 0);
                 // Shutdown returns and the following lines still run. The new instance is started
                 // with App.argRestart while this one closes.
                 Application.Current.Shutdown();
-                string str = AppDomain.CurrentDomain.BaseDirectory + "ZenteRa.exe";
-                if (File.Exists(str))
+                string zenteRaPath = AppDomain.CurrentDomain.BaseDirectory + "ZenteRa.exe";
+                if (File.Exists(zenteRaPath))
                 {
-                    Process.Start(str, App.argRestart);
+                    Process.Start(zenteRaPath, App.argRestart);
                 }
             }
             if (this.IsDecLineChecked)
             {
-                Win32Type.SendMessage(new IntPtr(num), MSG_ACTIVE_DECLINE, IntPtr.Zero, IntPtr.Zero);
+                Win32Type.SendMessage(new IntPtr(garnoraHandle), MSG_ACTIVE_DECLINE, IntPtr.Zero, IntPtr.Zero);
                 // Hidden, not closed: closing the agreement window ends the process before the main window shows.
                 AgreementWindow.instance.Hide();
                 MainWindow.instance.Show();
@@ -227,7 +227,7 @@ namespace ZenteRa
             {
                 // The selected day count goes in wParam, for example Result "7" sends 7. A
                 // non-numeric string would make Convert.ToInt32 throw.
-                Win32Type.SendMessage(new IntPtr(num), MSG_ACTIVE_REMIND, new IntPtr(Convert.ToInt32(this.Result)), IntPtr.Zero);
+                Win32Type.SendMessage(new IntPtr(garnoraHandle), MSG_ACTIVE_REMIND, new IntPtr(Convert.ToInt32(this.Result)), IntPtr.Zero);
                 AgreementWindow.instance.Hide();
                 MainWindow.instance.Show();
             }

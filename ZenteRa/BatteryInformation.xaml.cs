@@ -177,12 +177,12 @@ namespace ZenteRa
                 // minimised.
                 if (MainWindow.hwnd != IntPtr.Zero)
                 {
-                    double dRate = this.MaxWidth * TLPWindow.GetZoomRate();
-                    double dDeltaRate = this.MaxHeight * TLPWindow.GetZoomRate();
-                    this.Width = dRate;
-                    this.Height = dDeltaRate;
-                    this.viewbox.Width = dRate;
-                    this.viewbox.Height = dDeltaRate;
+                    double zoomWidth = this.MaxWidth * TLPWindow.GetZoomRate();
+                    double zoomHeight = this.MaxHeight * TLPWindow.GetZoomRate();
+                    this.Width = zoomWidth;
+                    this.Height = zoomHeight;
+                    this.viewbox.Width = zoomWidth;
+                    this.viewbox.Height = zoomHeight;
 
                     if (MainWindow.instance.WindowState == WindowState.Minimized)
                     {
@@ -207,12 +207,12 @@ namespace ZenteRa
                 else
                 {
                     // Standalone case: a zoom rate of 0.156 turns 600×360 into about 506×304.
-                    double dRate = MaxW * (1 - dZoomRate);
-                    double dDeltaRate = MaxH * (1 - dZoomRate);
-                    this.Width = dRate;
-                    this.Height = dDeltaRate;
-                    this.viewbox.Width = dRate;
-                    this.viewbox.Height = dDeltaRate;
+                    double zoomWidth = MaxW * (1 - dZoomRate);
+                    double zoomHeight = MaxH * (1 - dZoomRate);
+                    this.Width = zoomWidth;
+                    this.Height = zoomHeight;
+                    this.viewbox.Width = zoomWidth;
+                    this.viewbox.Height = zoomHeight;
 
                     // Work-area values are in device pixels, so they are divided by the DPI scale
                     // before centring in WPF units.
@@ -224,12 +224,12 @@ namespace ZenteRa
             {
                 if (MainWindow.hwnd != IntPtr.Zero)
                 {
-                    double dRate = this.MaxWidth * TLPWindow.GetZoomRate();
-                    double dDeltaRate = this.MaxHeight * TLPWindow.GetZoomRate();
-                    this.Width = dRate;
-                    this.Height = dDeltaRate;
-                    this.viewbox.Width = dRate;
-                    this.viewbox.Height = dDeltaRate;
+                    double zoomWidth = this.MaxWidth * TLPWindow.GetZoomRate();
+                    double zoomHeight = this.MaxHeight * TLPWindow.GetZoomRate();
+                    this.Width = zoomWidth;
+                    this.Height = zoomHeight;
+                    this.viewbox.Width = zoomWidth;
+                    this.viewbox.Height = zoomHeight;
 
                     if (MainWindow.instance.WindowState == WindowState.Minimized)
                     {

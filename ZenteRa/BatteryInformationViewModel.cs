@@ -170,13 +170,13 @@ namespace ZenteRa
             // The help page is chosen by scale value: below 1.5 uses index100, 1.5 up to but not
             // including 1.85 uses index165, and 1.85 or more uses index200. For example, 1.75 gets
             // index165.
-            double x = Win32Type.dDpi;
+            double dDPI = Win32Type.dDpi;
 
-            if (x < DIP_150)
+            if (dDPI < DIP_150)
             {
                 helpstr = AppDomain.CurrentDomain.BaseDirectory + @"Lang\" + App.langName + @"\index100.hta";
             }
-            else if (DIP_150 <= x && x < DIP_185)
+            else if (DIP_150 <= dDPI && dDPI < DIP_185)
             {
                 helpstr = AppDomain.CurrentDomain.BaseDirectory + @"Lang\" + App.langName + @"\index165.hta";
             }
@@ -203,7 +203,7 @@ namespace ZenteRa
             // The COM object is created by class ID each time OK is pressed. It carries the
             // setting over the named pipe.
             Type type = Type.GetTypeFromCLSID(new Guid("3434749F-C504-4CAD-A5F1-E134CB3DECE2"));
-            GARNORAGetData iTCTPCHGetData = (GARNORAGetData)Activator.CreateInstance(type);
+            GARNORAGetData dataService = (GARNORAGetData)Activator.CreateInstance(type);
 
             // This is the inverse of the mapping read in InitData: checked sends 0 and unchecked
             // sends 1.
@@ -219,7 +219,7 @@ namespace ZenteRa
                 ZenteRa.Helper.AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "BatteryInformation", "Disable the battery health notification", "UnCheck", 0);
             }
 
-            iTCTPCHGetData.SendPipeMsg(GARNORA_REG_BATMSG_PIPE, regValue, out ret);
+            dataService.SendPipeMsg(GARNORA_REG_BATMSG_PIPE, regValue, out ret);
             // IsOpen is cleared before Close in both OnOk and OnClose.
             BatteryInformation.IsOpen = false;
             BatteryInformation.instance.Close();

@@ -41,10 +41,10 @@ namespace ZenteRa
         {
             // Logged before the path check, so it is recorded even when the tool is missing.
             AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "LinkButton_CoolingCheck", "Select", "", 0);
-            String TprotProcPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\SOLVIMEX\CoolingChk\TCCMain.exe";
-            if (System.IO.File.Exists(TprotProcPath))
+            String CoolingCheckProcPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\SOLVIMEX\CoolingChk\TCCMain.exe";
+            if (System.IO.File.Exists(CoolingCheckProcPath))
             {
-                System.Diagnostics.Process.Start(TprotProcPath);
+                System.Diagnostics.Process.Start(CoolingCheckProcPath);
                 // The viewer exits once the cooling check starts; if the tool is missing, nothing
                 // happens and the viewer stays open.
                 System.Diagnostics.Process.GetCurrentProcess().Kill();

@@ -118,7 +118,7 @@ namespace ZenteRa
         /// </summary>
         private void OnOK()
         {
-            int i = 0;
+            int res = 0;
             int nSetData = 0;
             // Creates the COM data service by CLSID. This throws if the class is not registered,
             // and nothing here catches it.
@@ -135,7 +135,7 @@ namespace ZenteRa
                 Helper.AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Option", "Enable battery health notification", "UnChecked", 0);
             }
             // Sends 1 for checked and 0 for unchecked.
-            dataService.SendPipeMsg(GARNORA_REG_BATMSG_PIPE, nSetData, out i);
+            dataService.SendPipeMsg(GARNORA_REG_BATMSG_PIPE, nSetData, out res);
 
             Option.IsOpen = false;
             Option.instance.Close();

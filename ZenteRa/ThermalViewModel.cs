@@ -121,7 +121,7 @@ namespace ZenteRa {
 		private void OnOk() {
 			int res = 0;
 			int HWErr = 0;
-			GARNORADataLib.GARNORAGetData instance = new GARNORADataLib.GARNORAGetData();
+			GARNORADataLib.GARNORAGetData dataService = new GARNORADataLib.GARNORAGetData();
 			if (ThermalIsCheck) {
 				HWErr = 1;
 				AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Thermal", "Run CoolingCheck", "Ckeck", 0);
@@ -132,7 +132,7 @@ namespace ZenteRa {
 			AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Thermal", "Ok", "Click", 0);
 			// The choice goes out as 1 or 0 over the named pipe instead of being written to the
 			// registry here; res is not inspected.
-			instance.SendPipeMsg(GARNORA_REG_CoolingMsg_PIPE, HWErr, out res);
+			dataService.SendPipeMsg(GARNORA_REG_CoolingMsg_PIPE, HWErr, out res);
 			if (HWErr == 1) {
 				string CoolingCheck = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\SOLVIMEX\\CoolingChk\\TCCMain.exe";
 				if (File.Exists(CoolingCheck)) {

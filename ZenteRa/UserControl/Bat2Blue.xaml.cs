@@ -21,10 +21,10 @@ namespace ZenteRa
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            string str = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\powercfg.cpl";
-            if (File.Exists(str))
+            string filePath = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\powercfg.cpl";
+            if (File.Exists(filePath))
             {
-                System.Diagnostics.Process.Start(str);
+                System.Diagnostics.Process.Start(filePath);
             }
             AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "Battery_Health_ICON", "Click", "", 0);
         }

@@ -24,10 +24,10 @@ namespace ZenteRa
             base.OnMouseLeftButtonDown(e);
             if (App.IsWin7)
             {
-                string str = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\SOLVIMEX\SOLVIMEX HDD SSD Alert\TosSSDAlert.exe";
-                if (File.Exists(str))
+                string exe_path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\SOLVIMEX\SOLVIMEX HDD SSD Alert\TosSSDAlert.exe";
+                if (File.Exists(exe_path))
                 {
-                    System.Diagnostics.Process.Start(str);
+                    System.Diagnostics.Process.Start(exe_path);
                 }
                 else
                 {
@@ -38,23 +38,23 @@ namespace ZenteRa
             {
                 // The Windows 8 and 8.1 checks are separate ifs. If neither flag is set, nothing
                 // opens, and a missing control.exe is ignored without a message.
-                string str2;
+                string exe_path;
                 if (App.IsWin8)
                 {
-                    str2 = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\control.exe";
-                    string str3 = @"/name Microsoft.BackupAndRestoreCenter";
-                    if (File.Exists(str2))
+                    exe_path = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\control.exe";
+                    string exe_Param = @"/name Microsoft.BackupAndRestoreCenter";
+                    if (File.Exists(exe_path))
                     {
-                        System.Diagnostics.Process.Start(str2, str3);
+                        System.Diagnostics.Process.Start(exe_path, exe_Param);
                     }
                 }
                 if (App.IsWin8_1)
                 {
-                    str2 = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\control.exe";
-                    string str4 = @"/name Microsoft.Recovery";
-                    if (File.Exists(str2))
+                    exe_path = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\control.exe";
+                    string exe_Param = @"/name Microsoft.Recovery";
+                    if (File.Exists(exe_path))
                     {
-                        System.Diagnostics.Process.Start(str2, str4);
+                        System.Diagnostics.Process.Start(exe_path, exe_Param);
                     }
                 }
             }
