@@ -162,7 +162,7 @@ namespace RaltaNix
                     catch (Exception) { }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return null;
@@ -197,7 +197,7 @@ namespace RaltaNix
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Version osVer = Environment.OSVersion.Version;
                 //win7 6.1

@@ -96,7 +96,7 @@ namespace RaltaNix
             // would always be 1.
             Win32Type.SetProcessDPIAware();
             IntPtr dc = Win32Type.GetDC(IntPtr.Zero);
-            dDPI = Win32Type.GetDeviceCaps(dc, 88 /*LOGPIXELSX*/);
+            dDPI = Win32Type.GetDeviceCaps(dc, (int)Win32Type.DeviceCap.LOGPIXELSX);
             Win32Type.ReleaseDC(IntPtr.Zero, dc);
 
             // 96 DPI is the 100% baseline, so 144 DPI gives 1.5. The ratio converts device pixels
@@ -216,7 +216,7 @@ namespace RaltaNix
             {
                 // 桌面大小变化(ddpi发生变化也是当前显示设置)，处理窗口显示大小
                 case 0x001A:
-                case 0x007E:
+                case Win32Type.WM_DISPLAYCHANGE:
                     InitWindowsPosition();
 
                     // Widths end unchanged, but each assignment makes layout run again. MaxWidth

@@ -113,7 +113,7 @@ namespace ZenteRa
         {
             Win32Type.SetProcessDPIAware();
             IntPtr hDC = Win32Type.GetDC(IntPtr.Zero);
-            dDPI = Win32Type.GetDeviceCaps(hDC, 88); // LOGPIXELSX 
+            dDPI = Win32Type.GetDeviceCaps(hDC, (int)Win32Type.DeviceCap.LOGPIXELSX);
             Win32Type.ReleaseDC(IntPtr.Zero, hDC);
             dDPI = dDPI / 96;
         }
@@ -302,7 +302,7 @@ namespace ZenteRa
                 // Settings or display changes can alter the DPI and work area, so size and
                 // position are recomputed.
                 case 26: // WM_SETTINGCHANGE
-                case 126: // WM_DISPLAYCHANGE
+                case Win32Type.WM_DISPLAYCHANGE:
                     InitWindowsPosition();
                     // For Unknow reason, the ZoomRate don't take changes. Ignore to search and remove it.
                     MaxWidth += 1;

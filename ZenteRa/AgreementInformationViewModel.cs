@@ -187,10 +187,10 @@ namespace ZenteRa
         }
         private void InitCommand()
         {
-            this.OnOKCommand = new DelegateCommand(new Action(this.OnOK));
-            this.AcceptCommand = new DelegateCommand(new Action(this.OnAccept));
-            this.DecLineCommand = new DelegateCommand(new Action(this.OnDecLine));
-            this.LaterCommand = new DelegateCommand(new Action(this.OnLater));
+            this.OnOKCommand = new DelegateCommand(this.OnOK);
+            this.AcceptCommand = new DelegateCommand(this.OnAccept);
+            this.DecLineCommand = new DelegateCommand(this.OnDecLine);
+            this.LaterCommand = new DelegateCommand(this.OnLater);
         }
         private void OnOK()
         {

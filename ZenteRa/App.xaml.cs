@@ -268,7 +268,7 @@ namespace ZenteRa
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Version version = Environment.OSVersion.Version;
 
@@ -301,7 +301,7 @@ namespace ZenteRa
                     IsAIO = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 IsAIO = true;
             }

@@ -47,7 +47,7 @@ namespace ZenteRa
 			{
 				this.DragMove();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 		}
@@ -58,7 +58,7 @@ namespace ZenteRa
 			{
 				this.DragMove();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			} 
 		}
@@ -69,7 +69,7 @@ namespace ZenteRa
 			{
 				this.DragMove();
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			} 
 		}
@@ -122,10 +122,10 @@ namespace ZenteRa
             Win32Type.SetProcessDPIAware();
             IntPtr hDC = Win32Type.GetDC(IntPtr.Zero);
 
-            dDPI = (double)Win32Type.GetDeviceCaps(hDC, (int)Win32Type.DeviceCap.LOGPIXELSX);
+            dDPI = Win32Type.GetDeviceCaps(hDC, (int)Win32Type.DeviceCap.LOGPIXELSX);
             Win32Type.ReleaseDC(IntPtr.Zero, hDC);
 
-            dDPI = (double)dDPI / (96.0);
+            dDPI = dDPI / 96.0;
         }
         internal void GetCurWorkArea(ref System.Drawing.Rectangle workAreaRect)
         {

@@ -146,10 +146,10 @@ namespace ZenteRa
 
         private void InitCommand()
         {
-            HttpCommand = new DelegateCommand(new Action(OnHttp));
-            HelpCommand = new DelegateCommand(new Action(OnHelp));
-            OkCommand = new DelegateCommand(new Action(OnOk));
-            CloseCommand = new DelegateCommand(new Action(OnClose));
+            HttpCommand = new DelegateCommand(OnHttp);
+            HelpCommand = new DelegateCommand(OnHelp);
+            OkCommand = new DelegateCommand(OnOk);
+            CloseCommand = new DelegateCommand(OnClose);
         }
         
         private void OnHttp()

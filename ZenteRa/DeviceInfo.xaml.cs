@@ -48,7 +48,7 @@ namespace ZenteRa
             //Set disk display count
             if (DeviceInfoViewModel.diskinfo.dwDiskNum == 1)
             {
-                this.disk1.Visibility = Visibility.Visible; ;
+                this.disk1.Visibility = Visibility.Visible;
             }
             if (DeviceInfoViewModel.diskinfo.dwDiskNum == 2)
             {

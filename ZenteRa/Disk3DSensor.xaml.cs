@@ -82,7 +82,7 @@ namespace ZenteRa
                         }
 
                         //指定3D模型窗口的大小。
-                        Disk3DSensorHelper.SetObjectSize(132);
+                        Disk3DSensorHelper.SetObjectSize(MainWindow.SIZE3D);
 
                         //启用3D模型显示。
                         Disk3DSensorHelper.Start3dv(window_handle);

@@ -47,7 +47,7 @@ namespace ZenteRa
         /// <summary>
         /// Base edge of the 3D object before DPI zoom; at zoom 1.25 it becomes 165.
         /// </summary>
-        private const int SIZE3D = 132;
+        internal const int SIZE3D = 132;
 
         /// <summary>
         /// Stays zero until MainWindow_Loaded runs; Thermal tests it to tell whether the main
@@ -198,14 +198,14 @@ namespace ZenteRa
             {
                 // Only a minimized window is restored; a normal or maximized one is left as is,
                 // but the message is always marked handled.
-                case (Int32)WindowShow:
+                case WindowShow:
                     if (this.WindowState == System.Windows.WindowState.Minimized)
                     {
                         this.WindowState = System.Windows.WindowState.Normal;
                     }
                     handled = true;
                     break;
-                case (int)Win32Type.WM_DISPLAYCHANGE:
+                case Win32Type.WM_DISPLAYCHANGE:
                     // On Windows 7 the display change is marked handled so WPF does not process it
                     // further.
                     if (App.IsWin7)
@@ -309,7 +309,7 @@ namespace ZenteRa
                         }
                     }
                     break;
-                case (int)MainWindow.GRAVITY_CHANGED:
+                case MainWindow.GRAVITY_CHANGED:
                     // Copy the caller's vector into a block owned here. The block is freed right
                     // after GravityChanged returns, so the helper must not keep the pointer.
                     C3dvRadianXYZ vector3d = (C3dvRadianXYZ)Marshal.PtrToStructure(wParam, typeof(C3dvRadianXYZ));
@@ -318,7 +318,7 @@ namespace ZenteRa
                     Disk3DSensorHelper.GravityChanged(uDataSource3DVect);
                     Marshal.FreeHGlobal(uDataSource3DVect);
                     break;
-                case (int)MainWindow.FAILED_RANDER_3D_ENVIRONMENT:
+                case MainWindow.FAILED_RANDER_3D_ENVIRONMENT:
                     Disk3DSensorHelper.Reset3DEnvironment(hwnd);
                     handled = true;
                     break;
@@ -332,7 +332,7 @@ namespace ZenteRa
                     // never reached for these messages.
                     Process.GetCurrentProcess().Kill();
                     break;
-                case (int)WM_POST_MOUSELEFTCLICK:
+                case WM_POST_MOUSELEFTCLICK:
                     // Click, enter and leave do nothing while the sensor is disabled.
                     if (!DeviceInfoViewModel.IsEnable)
                         break;
@@ -348,7 +348,7 @@ namespace ZenteRa
                     // Logged whether the tool started or the error box was shown.
                     AppComDTHelper.OutPutEventA("SOLVIMEX PC Health Monitor", "D3DSensor", "Click", "", 0);
                     break;
-                case (int)WM_POST_MOUSELEAVE:
+                case WM_POST_MOUSELEAVE:
                     if (!DeviceInfoViewModel.IsEnable)
                         break;
                     // This undoes the 12 added on enter. If enter and leave are not paired, the
@@ -356,7 +356,7 @@ namespace ZenteRa
                     Disk3DSensorHelper.SetObjectSize(Disk3DSensorHelper.GetObjectSize() - 12);
                     Disk3DSensorHelper.SetDrawBKTexture(false);
                     break;
-                case (int)WM_POST_MOUSEENTER:
+                case WM_POST_MOUSEENTER:
                     if (!DeviceInfoViewModel.IsEnable)
                         break;
                     Disk3DSensorHelper.SetObjectSize(Disk3DSensorHelper.GetObjectSize() + 12);

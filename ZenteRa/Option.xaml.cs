@@ -5,6 +5,7 @@ namespace ZenteRa
     using System.Windows.Controls;
     using System.Windows.Input;
     using TosUILibrary;
+    using TosUILibrary.Base;
     using TosUILibrary.Helper;
 
     public partial class Option : Window
@@ -89,13 +90,13 @@ namespace ZenteRa
             base.Height = base.MaxHeight * TLPWindow.GetZoomRate();
             if (TLPWindow.IsLandspace)
             {
-                base.Left = MainWindow.instance.Left + (((FrameworkElement)MainWindow.instance).Width + 187.0 - base.Width) / 2.0;
-                base.Top = MainWindow.instance.Top + (((FrameworkElement)MainWindow.instance).Height - base.Height) / 2.0;
+                base.Left = MainWindow.instance.Left + (MainWindow.instance.Width + 187.0 - base.Width) / 2.0;
+                base.Top = MainWindow.instance.Top + (MainWindow.instance.Height - base.Height) / 2.0;
             }
             else
             {
-                base.Left = MainWindow.instance.Left + (((FrameworkElement)MainWindow.instance).Width - base.Width) / 2.0;
-                base.Top = MainWindow.instance.Top + (((FrameworkElement)MainWindow.instance).Height - base.Height) / 2.0;
+                base.Left = MainWindow.instance.Left + (MainWindow.instance.Width - base.Width) / 2.0;
+                base.Top = MainWindow.instance.Top + (MainWindow.instance.Height - base.Height) / 2.0;
             }
         }
 
@@ -129,18 +130,18 @@ namespace ZenteRa
                 // Handles WM_SETTINGCHANGE (0x1a) and WM_DISPLAYCHANGE (0x7e) with the same sizing
                 // and centring as OnApplyTemplate.
                 case 0x1a:
-                case 0x7e:
+                case Win32Type.WM_DISPLAYCHANGE:
                     base.Width = base.MaxWidth * TLPWindow.GetZoomRate();
                     base.Height = base.MaxHeight * TLPWindow.GetZoomRate();
                     if (TLPWindow.IsLandspace)
                     {
-                        base.Left = MainWindow.instance.Left + (((FrameworkElement)MainWindow.instance).Width + 187.0 - base.Width) / 2.0;
-                        base.Top = MainWindow.instance.Top + (((FrameworkElement)MainWindow.instance).Height - base.Height) / 2.0;
+                        base.Left = MainWindow.instance.Left + (MainWindow.instance.Width + 187.0 - base.Width) / 2.0;
+                        base.Top = MainWindow.instance.Top + (MainWindow.instance.Height - base.Height) / 2.0;
                     }
                     else
                     {
-                        base.Left = MainWindow.instance.Left + (((FrameworkElement)MainWindow.instance).Width - base.Width) / 2.0;
-                        base.Top = MainWindow.instance.Top + (((FrameworkElement)MainWindow.instance).Height - base.Height) / 2.0;
+                        base.Left = MainWindow.instance.Left + (MainWindow.instance.Width - base.Width) / 2.0;
+                        base.Top = MainWindow.instance.Top + (MainWindow.instance.Height - base.Height) / 2.0;
                     }
                     // Raising and restoring MaxWidth and Width leaves both values unchanged, but
                     // each assignment is still a property change.

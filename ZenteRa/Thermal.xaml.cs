@@ -115,7 +115,7 @@ namespace ZenteRa
             // divided by 96, so 144 gives 1.5.
             Win32Type.SetProcessDPIAware();
             IntPtr hdc = Win32Type.GetDC(IntPtr.Zero);
-            dDPI = Win32Type.GetDeviceCaps(hdc, 88);
+            dDPI = Win32Type.GetDeviceCaps(hdc, (int)Win32Type.DeviceCap.LOGPIXELSX);
             Win32Type.ReleaseDC(IntPtr.Zero, hdc);
             dDPI = dDPI / 96;
         }
@@ -270,7 +270,7 @@ namespace ZenteRa
         {
             switch (msg)
             {
-                case (int)Win32Type.WM_DISPLAYCHANGE:
+                case Win32Type.WM_DISPLAYCHANGE:
                 case 0x001A://WM_SETTINGCHANGE
                     InitWindowsPosition();
                     // Nudging MaxWidth and Width up and back forces a new layout pass with the
@@ -284,7 +284,7 @@ namespace ZenteRa
                 case ShowSubWnd:
                     if (MainWindow.instance == null)
                     {
-                        (App.instance).startWindow();
+                        App.instance.startWindow();
                     }
                     // Marked handled whether or not a main window was started.
                     handled = true;
